@@ -124,6 +124,8 @@ namespace UnityEngine
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;
+            if (f.magnitude == 0f)
+                return identity;
             Vector3 r = Vector3.Cross(upwards, f).normalized;
             Vector3 u = Vector3.Cross(f, r);
             float trace = r.x + u.y + f.z;
