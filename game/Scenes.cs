@@ -126,7 +126,7 @@ public static class Scenes
         player.smooth = 10f;
         var bullet = Engine.Prefab(Thing("Bullet", 0, 0, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(BulletMover)));
         bullet.GetComponent<CircleCollider2D>().radius = 0.1f;
-        bullet.GetComponent<BulletMover>().speed = 20f;
+        bullet.GetComponent<BulletMover>().speed = 50f;
         player.bullet = bullet;
         player.bomb = Bomb();
 
@@ -199,7 +199,7 @@ public static class Scenes
         health.healthBar = slider;
         health.healthBarImage = fill;
         health.healthAmount = 100f;
-        health.damage = 10f;
+        health.damage = 5f;
         health.coolDown = 1f;
     }
 

@@ -142,16 +142,16 @@ public class DefendBaseTests
         GameObject zombie = Play.Zombies()[0];
         zombie.transform.position = new Vector3(0, -6.9f, 0);
         Play.Wait(0.1f);
-        Assert.Equal(90f, Play.Get<Slider>("GatesHealth").value);
+        Assert.Equal(95f, Play.Get<Slider>("GatesHealth").value);
         Play.Wait(0.8f);
-        Assert.Equal(90f, Play.Get<Slider>("GatesHealth").value);
+        Assert.Equal(95f, Play.Get<Slider>("GatesHealth").value);
         Play.Wait(1f);
-        Assert.Equal(80f, Play.Get<Slider>("GatesHealth").value);
-        Assert.Equal(new Color32(102, 255, 0, 255), Play.Get<Image>("GatesHealthFill").color);
+        Assert.Equal(90f, Play.Get<Slider>("GatesHealth").value);
+        Assert.Equal(new Color32(51, 255, 0, 255), Play.Get<Image>("GatesHealthFill").color);
 
         Program.Run("press ReloadObject");
         Assert.Equal(100f, Play.Get<ObjectsHealthBar>("Gates").currentHealth);
-        Play.Wait(11f);
+        Play.Wait(21f);
         Assert.Null(GameObject.Find("Gates"));
         Assert.NotNull(GameObject.Find("GameOverCanvas"));
         Assert.Equal(0f, Time.timeScale);

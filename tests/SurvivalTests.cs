@@ -27,11 +27,11 @@ public class SurvivalTests
 
         zombie.transform.position = Soldier.transform.position + new Vector3(1, 0, 0);
         Play.Wait(0.1f);
-        Assert.Equal(90f, Play.Get<Slider>("PlayerHealth").value);
+        Assert.Equal(95f, Play.Get<Slider>("PlayerHealth").value);
         Play.Wait(1f);
-        Assert.Equal(80f, Play.Get<Slider>("PlayerHealth").value);
-        Assert.Equal(new Color32(102, 255, 0, 255), Play.Get<Image>("PlayerHealthFill").color);
-        Play.Wait(8f);
+        Assert.Equal(90f, Play.Get<Slider>("PlayerHealth").value);
+        Assert.Equal(new Color32(51, 255, 0, 255), Play.Get<Image>("PlayerHealthFill").color);
+        Play.Wait(18f);
         Assert.Null(GameObject.Find("Soldier"));
         Assert.NotNull(GameObject.Find("GameOverCanvas"));
         Assert.Equal(0f, Time.timeScale);
