@@ -15,7 +15,7 @@ namespace UnityEngine
         const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         /// <summary>Game time in seconds: it stands still while the time scale is 0.</summary>
-        public static double time;
+        static double time;
         /// <summary>Scene builders by name: each makes the scene's objects with new GameObject.</summary>
         public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static string activeScene, nextScene;

@@ -220,15 +220,10 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        /// <summary>The clip of the last Play, and how many times Play was called.</summary>
+        /// <summary>The clip of the last Play.</summary>
         public AudioClip played;
-        public int plays;
 
-        public void Play()
-        {
-            played = clip;
-            plays++;
-        }
+        public void Play() => played = clip;
     }
 
     /// <summary>Remembers the parameters that the scripts set, in place of animation.</summary>
