@@ -137,10 +137,9 @@ namespace UnityEngine
                     Send(mb, message, args);
         }
 
-        /// <summary>One frame: pending Starts, then (while time runs) FixedUpdate and physics, Update, routines, end of frame.</summary>
+        /// <summary>One frame: (while time runs) FixedUpdate and physics, Update, routines, end of frame, which starts what is new.</summary>
         public static void Frame()
         {
-            RunStarts();
             if (Time.timeScale > 0f)
             {
                 Broadcast("FixedUpdate");
@@ -210,10 +209,9 @@ namespace UnityEngine
             loading = true;
             scenes[name]();
             loading = false;
-            foreach (GameObject go in objects.ToList())
+            foreach (GameObject go in objects.Where(go => go.activeInHierarchy).ToList())
                 foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>())
-                    if (go.activeInHierarchy)
-                        Send(mb, "Awake");
+                    Send(mb, "Awake");
         }
     }
 }
