@@ -34,7 +34,7 @@ public class CameraController : MonoBehaviour {
             // the follow position.
             transform.localPosition = transform.localPosition + Random.insideUnitSphere * amplitude;
             // Invoked every shaking frame, so several StopShaking calls queue up; the first one
-            // ends the shake after 2 seconds.
+            // ends the shake after 2 seconds and cancels the rest.
             Invoke("StopShaking", duration);
         }
     }
@@ -59,5 +59,6 @@ public class CameraController : MonoBehaviour {
     void StopShaking()
     {
         isShaking = false;
+        CancelInvoke("StopShaking");
     }
 }

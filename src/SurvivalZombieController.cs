@@ -77,7 +77,9 @@ public class SurvivalZombieController : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.gameObject.name == "Bomb(Clone)")
+        // A zombie already below zero waits for its Destroy; a second hit in the same frame is not
+        // counted again.
+        if (other.gameObject.name == "Bomb(Clone)" && hitCount >= 0)
         {
             // hitCount minus (hitCount + 1) always leaves -1, so any bomb kills regardless of
             // remaining health.
@@ -97,7 +99,7 @@ public class SurvivalZombieController : MonoBehaviour
 
     void OnCollisionEnter2D(Collision2D other)
     {
-        if (other.gameObject.name == "Bullet(Clone)")
+        if (other.gameObject.name == "Bullet(Clone)" && hitCount >= 0)
         {
             hitCount -= 1;
 

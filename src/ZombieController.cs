@@ -72,7 +72,9 @@ public class ZombieController : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.gameObject.name == "Bomb(Clone)")
+        // A zombie already below zero waits for its Destroy; a second hit in the same frame is not
+        // counted again.
+        if (other.gameObject.name == "Bomb(Clone)" && hitCount >= 0)
         {
             // Always sets hitCount to -1, so one bomb kills.
             hitCount -= hitCount + 1;
@@ -91,7 +93,7 @@ public class ZombieController : MonoBehaviour
 
     void OnCollisionEnter2D(Collision2D other)
     {
-        if (other.gameObject.name == "Bullet(Clone)")
+        if (other.gameObject.name == "Bullet(Clone)" && hitCount >= 0)
         {
             hitCount -= 1;
 

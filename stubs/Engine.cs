@@ -31,6 +31,7 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public IEnumerator body;
             public double wakeAt;
+            public string invoked;
         }
 
         /// <summary>The objects of the open scene that are active in the hierarchy.</summary>
@@ -74,9 +75,9 @@ namespace UnityEngine
             destroying.Add(go);
         }
 
-        internal static void StartRoutine(MonoBehaviour owner, IEnumerator body)
+        internal static void StartRoutine(MonoBehaviour owner, IEnumerator body, string invoked = null)
         {
-            var routine = new Routine { owner = owner, body = body };
+            var routine = new Routine { owner = owner, body = body, invoked = invoked };
             if (Resume(routine))
                 routines.Add(routine);
         }
@@ -96,6 +97,9 @@ namespace UnityEngine
             routine.wakeAt = time + ((routine.body.Current as WaitForSeconds)?.seconds ?? 0f);
             return true;
         }
+
+        internal static void CancelInvoke(MonoBehaviour owner, string methodName) =>
+            routines.RemoveAll(routine => routine.owner == owner && routine.invoked == methodName);
 
         internal static IEnumerator After(float seconds, Action action)
         {
@@ -129,11 +133,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Sends the message to every started, enabled behaviour on the object while it stays live.</summary>
+        /// <summary>Sends the message to every started, enabled behaviour on the object while it stays active.</summary>
         internal static void SendAll(GameObject go, string message, params object[] args)
         {
             foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
-                if (mb.started && mb.enabled && go.activeInHierarchy && !go.dying)
+                if (mb.started && mb.enabled && go.activeInHierarchy)
                     Send(mb, message, args);
         }
 
@@ -147,7 +151,7 @@ namespace UnityEngine
             }
             Broadcast("Update");
             time += FrameTime * Time.timeScale;
-            foreach (Routine routine in routines.ToList())
+            foreach (Routine routine in routines.ToList().Where(routines.Contains))
             {
                 GameObject owner = routine.owner?.gameObject;
                 if (owner != null && (!owner.inScene || owner.dying || !owner.activeInHierarchy))
@@ -174,7 +178,7 @@ namespace UnityEngine
 
         static void Broadcast(string message)
         {
-            foreach (GameObject go in objects.ToList())
+            foreach (GameObject go in objects.ToList().Where(go => !go.dying))
                 SendAll(go, message);
         }
 

@@ -129,7 +129,9 @@ namespace UnityEngine
 
         public void StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Engine.Call(this, methodName));
 
-        public void Invoke(string methodName, float time) => StartCoroutine(Engine.After(time, () => Engine.Call(this, methodName)));
+        public void Invoke(string methodName, float time) => Engine.StartRoutine(this, Engine.After(time, () => Engine.Call(this, methodName)), methodName);
+
+        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
     }
 
     public class WaitForSeconds

@@ -68,7 +68,8 @@ namespace UnityEngine
         {
             GameObject ga = a.gameObject, gb = b.gameObject;
             Rigidbody2D ra = ga.GetComponent<Rigidbody2D>(), rb = gb.GetComponent<Rigidbody2D>();
-            if (ga == gb || (ra == null && rb == null) || ga.dying || gb.dying || !a.enabled || !b.enabled)
+            // As in Unity, an object destroyed during the step still meets the rest of its contacts in it.
+            if (ga == gb || (ra == null && rb == null) || !a.enabled || !b.enabled)
                 return;
             bool trigger = a.isTrigger || b.isTrigger;
             Overlap(a, b, out Vector2 normal, out float depth);

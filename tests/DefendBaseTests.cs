@@ -117,6 +117,12 @@ public class DefendBaseTests
         Assert.Equal(new Color32(255, 0, 0, 255), zombie.transform.GetChild(0).GetComponent<Image>().color);
         Assert.Equal("ZombieHit", zombie.GetComponent<AudioSource>().played.name);
         Assert.Equal(1, ShootDown(zombie));
+
+        // Wave 2's first zombie takes three bullets in one step and is counted dead once.
+        Play.Wait(2.5f);
+        Play.Volley(Play.Get<PlayerController>("Soldier").bullet, Play.Zombies().Single());
+        Assert.Empty(Play.Zombies());
+        Assert.Equal("Remain 0", Play.Text("RemainText"));
     }
 
     [Fact]

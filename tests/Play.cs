@@ -27,5 +27,14 @@ static class Play
 
     public static GameObject[] Zombies() => Engine.Live().Where(go => go.tag == "Enemy").ToArray();
 
+    /// <summary>Lays three bullets on the zombie, apart from each other, so that all three reach it in the next step.</summary>
+    public static void Volley(GameObject bullet, GameObject zombie)
+    {
+        foreach (Vector3 side in new[] { new Vector3(-0.45f, 0, 0), new Vector3(0.45f, 0, 0), new Vector3(0, 0.45f, 0) })
+            Object.Instantiate(bullet, zombie.transform.position + side, Quaternion.identity);
+        Engine.EndOfFrame();
+        Wait(0.1f);
+    }
+
     public static string Text(string name) => Get<UnityEngine.UI.Text>(name).text;
 }

@@ -60,6 +60,11 @@ public class SurvivalTests
         }
         Assert.Empty(Play.Zombies());
         Assert.Equal("Remain 0", Play.Text("RemainText"));
+        // Wave 2's first zombie takes three bullets in one step and is counted dead once.
+        Play.Wait(2.5f);
+        Play.Volley(Play.Get<SurvivalPlayerController>("Soldier").bullet, Play.Zombies().Single());
+        Assert.Empty(Play.Zombies());
+        Assert.Equal("Remain 0", Play.Text("RemainText"));
     }
 
     [Fact]
