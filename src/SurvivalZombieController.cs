@@ -121,11 +121,11 @@ public class SurvivalZombieController : MonoBehaviour
         // With hits 4: hitCount 3 gives red 127, hitCount 1 gives green 127.
         if (this.hitCount > this.hits / 2)
         {
-            lifeDot.color = new Color32((byte)MapValues(this.hitCount, this.hits / 2, this.hits, 255, 0), (byte)255, (byte)0, (byte)255);
+            lifeDot.color = new Color32((byte)MapValues(this.hitCount, this.hits / 2, this.hits, 255, 0), 255, 0, 255);
         }
         else
         {
-            lifeDot.color = new Color32((byte)255, (byte)MapValues(this.hitCount, 0, this.hits / 2, 0, 255), (byte)0, (byte)255);
+            lifeDot.color = new Color32(255, (byte)MapValues(this.hitCount, 0, this.hits / 2, 0, 255), 0, 255);
         }
     }
 

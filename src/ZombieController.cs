@@ -115,11 +115,11 @@ public class ZombieController : MonoBehaviour
         // 2, hitCount 0 gives green 0, pure red.
         if (this.hitCount > this.hits / 2)
         {
-            lifeDot.color = new Color32((byte)MapValues(this.hitCount, this.hits / 2, this.hits, 255, 0), (byte)255, (byte)0, (byte)255);
+            lifeDot.color = new Color32((byte)MapValues(this.hitCount, this.hits / 2, this.hits, 255, 0), 255, 0, 255);
         }
         else
         {
-            lifeDot.color = new Color32((byte)255, (byte)MapValues(this.hitCount, 0, this.hits / 2, 0, 255), (byte)0, (byte)255);
+            lifeDot.color = new Color32(255, (byte)MapValues(this.hitCount, 0, this.hits / 2, 0, 255), 0, 255);
         }
     }
 
