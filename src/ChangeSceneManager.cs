@@ -47,9 +47,7 @@ public class ChangeSceneManager : MonoBehaviour
     /// </summary>
     public void ReloadCurrentScene()
     {
-        Scene loadedScene = SceneManager.GetActiveScene();
-        string sceneName = loadedScene.name;
-        SceneManager.LoadScene(sceneName);
+        SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 
     public void CreditsScene()
