@@ -43,9 +43,8 @@ public class SurvivalZombieSpawner : MonoBehaviour
 
         if (gameManager.countdownDone)
         {
-            // From wave 0 this starts ZombieWaves0, and in the same frame the following check also
-            // sees wave 0 and starts ZombieWaves1, since spawningZombies is only set inside the
-            // coroutine once it runs.
+            // From wave 0 this starts ZombieWaves0, which sets spawningZombies before its first
+            // yield, so the following check starts no ZombieWaves1 in the same frame.
             if (!spawningZombies && zombieRemain == 0 && zombieWave == 0)
             {
                 StartCoroutine(ZombieWaves0());

@@ -43,8 +43,8 @@ public class ZombieSpawner : MonoBehaviour
 
         if (gameManager.countdownDone)
         {
-            // At wave 0 this and the check below both fire in the same frame, because
-            // spawningZombies is set only inside each coroutine.
+            // At wave 0 this starts ZombieWaves0, which sets spawningZombies before its first
+            // yield, so the check below starts no second wave in the same frame.
             if (!spawningZombies && zombieRemain == 0 && zombieWave == 0)
             {
                 StartCoroutine(ZombieWaves0());
